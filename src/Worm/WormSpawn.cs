@@ -16,12 +16,13 @@ public class WormSpawn : MonoBehaviour
     private bool tryingToSpawn;
     void Start()
     {
+        InvokeRepeating("WormAppears", wormSpawnInitial * 0.5f, 0.1f);
     }
 
     private void WormAppears(){
         wormStepTimer++;
         
-        if((wormStepTimer-0.1f) % wormSpawnInterval == 0){
+        if((wormStepTimer + 1) % wormSpawnInterval == 0){
             Debug.Log("Trying to Spawn");
             tryingToSpawn = true;
             MoveSpawner(); 
