@@ -11,13 +11,13 @@ public static class GameScene
 
         var plant = new GameObject("Plant");
         var controller = plant.AddComponent<PlantController>();
-        controller.minMoveSpeed = 2;
-        controller.maxMoveSpeed = 8;
+        controller.minMoveSpeed = 100;
+        controller.maxMoveSpeed = 400;
         controller.maxPetals = 6;
         controller.initialPetals = 6;
-        controller.lookAtSpeed = 2;
+        controller.lookAtSpeed = 0.04f;
         controller.moveBoost = 30;
-        controller.boostFallout = 2;
+        controller.boostFallout = 100;
         controller.petalDecayInterval = 10;
         controller.petalDecayWarning = 4;
         controller.petalDropCD = 2;
@@ -27,7 +27,7 @@ public static class GameScene
         var flower = Child("Flower", plant.transform);
         flower.AddComponent<Animator>();
         for (int i = 0; i < controller.maxPetals; i++)
-            Child("Petal_Mesh_" + i, flower.transform, Quaternion.Euler(new Vector3(0, 60 * i, 0)) * new Vector3(0, 1, 0.3f)).AddComponent<Animator>();
+            Child("Petal_Mesh_" + i, flower.transform, new Vector3(0, 1, 0)).AddComponent<Animator>();
 
         foreach (var place in new[] { new Vector3(4, 0, 0), new Vector3(0, 0, 4), new Vector3(-4, 0, 0), new Vector3(0, 0, -4) })
         {
@@ -53,6 +53,7 @@ public static class GameScene
         worm.lookAtSpeed = 0.1f;
         spawn.wormController.AddComponent<Collider>();
         spawner.AddComponent<CameraShaker>();
+        spawner.AddComponent<Collider>();
 
         var rig = new GameObject("CameraRig");
         var follow = rig.AddComponent<CameraMovement>();
@@ -68,7 +69,6 @@ public static class GameScene
             .ToArray();
     }
 
-    // The petals still on the plant: those whose animator is not dropping.
     public static int PetalsOn() => PlayerLoop.scene.Count(g => g.name.StartsWith("Petal_Mesh_") && !g.GetComponent<Animator>().GetBool("isDropping"));
 
     // A prefab stays outside the scene until it is instantiated.

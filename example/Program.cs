@@ -1,4 +1,4 @@
-// The example host, in the part of Unity's player: it loads the scene and plays half a second a typed key.
+// The example host, in the part of Unity's player: each typed key plays half a second.
 using System;
 using System.Linq;
 using UnityEngine;

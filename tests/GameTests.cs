@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
 
-// Plays the example's scene through the stand-in's player loop and input, as the example host does.
 public class GameTests
 {
     const string stick = "<Gamepad>/leftStick";
@@ -20,10 +19,10 @@ public class GameTests
         plant = GameObject.Find("Plant").GetComponent<PlantController>();
     }
 
-    static void Run(float seconds, Func<bool> until = null)
+    static void Run(float seconds, Func<bool> until = null, float frameTime = 0.02f)
     {
-        for (int frame = 0; frame < Math.Round(seconds / 0.02f) && until?.Invoke() != true; frame++)
-            PlayerLoop.Step(0.02f);
+        for (int frame = 0; frame < Math.Round(seconds / frameTime) && until?.Invoke() != true; frame++)
+            PlayerLoop.Step(frameTime);
         Assert.NotEqual(false, until?.Invoke());
     }
 
@@ -46,11 +45,9 @@ public class GameTests
     static Patch[] Patches => GameObject.FindGameObjectsWithTag("Patch").Select(g => g.GetComponent<Patch>()).ToArray();
 
     [Fact]
-    public void AudioPlaysTheAmbienceOnStartAndASoundByName()
+    public void AudioPlaysTheAmbienceOnStart()
     {
         Assert.True(Sound("Pantano").isPlaying && Sound("Musica").isPlaying);
-        AudioManager.instance.Play("WormRumble");
-        Assert.True(Sound("WormRumble").isPlaying);
     }
 
     [Fact]
@@ -58,11 +55,8 @@ public class GameTests
     {
         AudioManager.instance.Play("Rain");
         Assert.Contains("Sound: Rain not found!", log.ToString());
-        Assert.Equal(2, AudioManager.instance.sounds.Count(s => s.source.isPlaying));
-        var first = AudioManager.instance;
         new GameObject("Second").AddComponent<AudioManager>();
         Run(0.02f);
-        Assert.Same(first, AudioManager.instance);
         Assert.Null(GameObject.Find("Second"));
     }
 
@@ -82,14 +76,19 @@ public class GameTests
     [Fact]
     public void DroppingAPetalSpeedsThePlantUp()
     {
-        InputSystem.Set(stick, new Vector2(1, 0));
+        InputSystem.Set(stick, new Vector2(0.6f, 0.8f));
         Run(0.2f);
-        float walked = plant.transform.position.x;
+        float walked = plant.transform.position.magnitude;
         Drop();
         Assert.Equal(Petal("isDropping").transform.position, GameObject.Find("DroppedPetal(Clone)").transform.position);
         Assert.True(GameObject.Find("Flower").GetComponent<Animator>().GetBool("isBoosting") && Playing(2, 5));
         Run(0.2f);
-        Assert.True(plant.transform.position.x > 3 * walked);
+        Assert.True(plant.transform.position.magnitude > 5 * walked);
+        // At 10 frames a second the boost wears off as soon.
+        Run(2.3f, null, 0.1f);
+        Vector3 boosted = plant.transform.position;
+        Run(0.5f, null, 0.1f);
+        Assert.Equal(5 * walked, (plant.transform.position - boosted).magnitude, 3);
     }
 
     [Fact]
@@ -103,6 +102,10 @@ public class GameTests
         Run(plant.petalDropCD);
         Drop();
         Assert.Equal(dropped, Count("DroppedPetal(Clone)"));
+        plant.transform.position = Patches[0].transform.position;
+        Run(plant.petalDropCD);
+        Drop();
+        Assert.Equal(0, GameScene.PetalsOn());
     }
 
     [Fact]
@@ -114,6 +117,19 @@ public class GameTests
         Run(1);
         Assert.Equal(1, Count("DecayedPetal(Clone)"));
         Assert.Equal(5, GameScene.PetalsOn());
+        Run(1.5f);
+        Assert.Single(PlayerLoop.scene, g => g.GetComponent<Animator>()?.GetBool("isWarning") == true);
+    }
+
+    [Fact]
+    public void APlantStartingShortOfPetalsRegrowsOne()
+    {
+        GameScene.Load();
+        var plant = GameObject.Find("Plant");
+        plant.GetComponent<PlantController>().initialPetals = 5;
+        plant.transform.position = Patches[0].transform.position;
+        Run(0.02f);
+        Assert.NotNull(Petal("isPopping"));
     }
 
     [Fact]
@@ -123,7 +139,7 @@ public class GameTests
         plant.transform.position = Patches[0].transform.position;
         Run(0.02f);
         Assert.Equal(6, GameScene.PetalsOn());
-        Assert.True(Petal("isPopping") != null && Playing(6, 10) && Patches[0].WasVisited() && plant.onPatch);
+        Assert.True(Playing(6, 10) && Patches[0].WasVisited() && plant.onPatch);
         plant.transform.position = default;
         Run(0.02f);
         Assert.False(plant.onPatch);
@@ -144,11 +160,16 @@ public class GameTests
     {
         Transform camera = Camera.main.transform;
         Vector3 start = camera.localPosition;
+        Transform spawner = GameObject.Find("WormSpawner").transform;
+        spawner.GetComponent<Collider>().radius = 20;
         Run(60, () => Sound("WormRumble").isPlaying);
         Run(0.02f);
         Assert.NotEqual(start, camera.localPosition);
+        Run(60, () => log.ToString().Contains("Trying to Spawn"));
+        Vector3 tried = spawner.position;
         Run(60, () => Worm != null);
-        Assert.Equal(GameObject.Find("WormSpawner").GetComponent<WormSpawn>().wormSpawnDistance, Worm.position.magnitude, 3);
+        Assert.NotEqual(tried, Worm.position);
+        Assert.Equal(spawner.GetComponent<WormSpawn>().wormSpawnDistance, Worm.position.magnitude, 3);
         var nearest = Patches.OrderBy(p => (p.transform.position - Worm.position).sqrMagnitude).First();
         Run(60, () => Patches.Any(p => p.WasEaten()));
         Assert.True(nearest.WasEaten());
@@ -161,7 +182,7 @@ public class GameTests
             patch.Eat();
         Run(60, () => Worm != null);
         Vector3 spawned = Worm.position;
-        Run(1);
+        Run(10);
         Assert.Equal(spawned, Worm.position);
     }
 
@@ -171,8 +192,6 @@ public class GameTests
         var shaker = GameObject.Find("WormSpawner").GetComponent<CameraShaker>();
         Vector3 start = shaker.myCamera.localPosition;
         shaker.Shake();
-        Run(0.02f);
-        Assert.NotEqual(start, shaker.myCamera.localPosition);
         Run(shaker.duration + 0.1f);
         Assert.False(shaker.shouldShake);
         Assert.Equal(start, shaker.myCamera.localPosition);

@@ -7,8 +7,8 @@ public class InputActions
 
     public class GameplayActions
     {
-        public InputAction Move = new InputAction(binding: "<Gamepad>/leftStick");
-        public InputAction Drop = new InputAction(binding: "<Keyboard>/space");
+        public InputAction Move = new InputAction("<Gamepad>/leftStick");
+        public InputAction Drop = new InputAction("<Keyboard>/space");
 
         public void Enable()
         {

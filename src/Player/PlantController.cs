@@ -49,7 +49,9 @@ public class PlantController : MonoBehaviour
         for (int i = 0; i < maxPetals; i++)
             petalsON.Add("Petal_Mesh_" + i.ToString());
         ShufflePetalList(petalsON);
-        nextPetalToDrop = petalsON[Random.Range(0, petalsON.Count)];
+        nextPetalToDrop = petalsON[Random.Range(0, currentPetals)];
+        petalsOFF.AddRange(petalsON.GetRange(currentPetals, maxPetals - currentPetals));
+        petalsON.RemoveRange(currentPetals, maxPetals - currentPetals);
         controls = new InputActions();
         controls.Gameplay.Drop.performed += ctx => DropPetal(false, nextPetalToDrop);
         controls.Gameplay.Move.performed += ctx => move = ctx.ReadValue<Vector2>();
@@ -64,7 +66,7 @@ public class PlantController : MonoBehaviour
         if((petalDecayStepTimer % petalDecayInterval) == 0){
             DropPetal(true, nextPetalToDrop);
         } 
-        else if((petalDecayStepTimer % (petalDecayInterval - petalDecayWarning)) == 0){
+        else if(((petalDecayStepTimer + petalDecayWarning) % petalDecayInterval) == 0){
             GameObject.Find(nextPetalToDrop).GetComponent<Animator>().SetBool("isWarning", true);
         }
     }
@@ -125,6 +127,8 @@ public class PlantController : MonoBehaviour
             petalAnimator.SetBool("isWarning", false);
             petalsON.Add(petal);
             petalsOFF.Remove(petal);
+            if(currentPetals == 1)
+                nextPetalToDrop = petal;
             ShufflePetalList(petalsON);
             ShufflePetalList(petalsOFF);
 
@@ -135,7 +139,7 @@ public class PlantController : MonoBehaviour
     void Update()
     {
         // Lerp de move boost e Idle walking speed
-        currentBoost -= boostFallout / 100;
+        currentBoost -= boostFallout / 100 * Time.deltaTime;
         if(currentBoost < 1)
             currentBoost = 1;
 
@@ -143,7 +147,7 @@ public class PlantController : MonoBehaviour
 
         Vector2 movement = new Vector2(move.x, move.y) * Time.deltaTime;
 
-        Vector3 vecMove = new Vector3 (move.x, 0, move.y);
+        Vector3 vecMove = new Vector3 (movement.x, 0, movement.y);
 
         transform.Translate(vecMove * moveSpeed, Space.World);
 

@@ -28,15 +28,15 @@ public class WormSpawn : MonoBehaviour
             MoveSpawner(); 
         }
         if(wormStepTimer % wormSpawnInterval == 0){
+            tryingToSpawn = false;
             GetComponent<CameraShaker>().StopShaking();
-            GameObject worm = Instantiate(wormController, transform);
+            GameObject worm = Instantiate(wormController, transform.position, transform.rotation);
         }
         if((wormStepTimer - wormSpawnWarning) % wormSpawnInterval == 0){
             Debug.Log("Warning");
             GetComponent<CameraShaker>().Shake(); 
             AudioManager.instance.Play("WormRumble");
         }
-        tryingToSpawn = false;
     }
 
     private void MoveSpawner(){

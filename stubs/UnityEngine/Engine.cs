@@ -1,4 +1,4 @@
-// Stands in for the Unity engine: the objects, components and services that the game's scripts call.
+// Stands in for the Unity engine's objects, components and services.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,16 +9,22 @@ public class Object
 {
     public string name;
 
-    // Copies a prefab into the scene: its transform and its components with their fields' values.
-    public static GameObject Instantiate(GameObject original, Transform parent = null)
+    public static GameObject Instantiate(GameObject original)
     {
         var copy = (GameObject)original.MemberwiseClone();
         copy.name += "(Clone)";
         copy.components = original.components.Select(c => (Component)c.MemberwiseClone()).ToList();
         copy.components.ForEach(c => c.gameObject = copy);
         copy.transform = copy.GetComponent<Transform>();
-        copy.transform.parent = parent;
         PlayerLoop.scene.Add(copy);
+        return copy;
+    }
+
+    public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
+    {
+        GameObject copy = Instantiate(original);
+        copy.transform.position = position;
+        copy.transform.rotation = rotation;
         return copy;
     }
 
@@ -67,7 +73,6 @@ public class Component : Object
 
     public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-    // The object itself first, then its children, depth first.
     public T GetComponentInChildren<T>() => PlayerLoop.scene.Where(g => g.transform.parent == transform)
         .Select(g => g.transform.GetComponentInChildren<T>()).Prepend(GetComponent<T>()).FirstOrDefault(c => c != null);
 }
@@ -89,21 +94,21 @@ public class Transform : Component
     public Quaternion localRotation = Quaternion.identity;
     public Vector3 localScale = new Vector3(1, 1, 1);
 
+    // Set only on objects that have no parent.
     public Vector3 position
     {
         get => parent == null ? localPosition : parent.position + parent.rotation * localPosition;
-        set => localPosition = parent == null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position);
+        set => localPosition = value;
     }
 
     public Quaternion rotation
     {
         get => parent == null ? localRotation : parent.rotation * localRotation;
-        set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
+        set => localRotation = value;
     }
 
     public void Translate(Vector3 translation, Space relativeTo) => position += translation;
 
-    // Turns +z toward the point, with y up; the object's own place turns nothing.
     public void LookAt(Vector3 worldPosition)
     {
         Vector3 d = (worldPosition - position).normalized;
@@ -128,7 +133,6 @@ public class Animator : Component
 
 public class AudioClip : Object { }
 
-// Stands in for the sound device: playing writes the clip's name to the log.
 public class AudioSource : Component
 {
     public AudioClip clip;
@@ -142,7 +146,6 @@ public class AudioSource : Component
     }
 }
 
-// A sphere around its object's position, in place of the physics engine's shapes.
 public class Collider : Component
 {
     public float radius = 0.5f;

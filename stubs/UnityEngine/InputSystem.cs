@@ -1,4 +1,4 @@
-// Stands in for Unity's Input System: actions bound to a control's path, fired when a host sets that control.
+// Stands in for Unity's Input System: an action fires when a host sets its control.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,6 +34,6 @@ public static class InputSystem
 {
     internal static readonly HashSet<InputAction> enabled = new HashSet<InputAction>();
 
-    // Sets a control by its binding path, as its device would: a value presses or moves it, null lets it go.
+    // A value presses or moves the control at the path; null lets it go.
     public static void Set(string path, object value) => enabled.ToList().ForEach(a => a.Set(path, value));
 }

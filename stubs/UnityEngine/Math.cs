@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's vectors and rotations; System.Numerics carries the quaternion work.
+// Stands in for the Unity engine's vectors and rotations.
 using System;
 using Numerics = System.Numerics;
 
@@ -69,8 +69,6 @@ public struct Quaternion
     static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
 
     public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => new Quaternion(Numerics.Quaternion.Lerp(a.q, b.q, Math.Clamp(t, 0, 1)));
-
-    public static Quaternion Inverse(Quaternion rotation) => new Quaternion(Numerics.Quaternion.Inverse(rotation.q));
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(a.q * b.q);
 

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's player: the scene, its loop of messages, InvokeRepeating and sphere contacts.
+// Stands in for the Unity engine's player: the scene, its loop of messages and sphere contacts.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -17,7 +17,7 @@ public static class PlayerLoop
         public double next;
     }
 
-    // Ends the scene that is playing, so that a host can build the next one.
+    // Ends the scene, so that a host can build the next one.
     public static void Load()
     {
         scene.ToList().ForEach(Object.Destroy);
@@ -56,7 +56,6 @@ public static class PlayerLoop
     internal static void SendMessage(GameObject g, string message, params object[] args) =>
         g.components.OfType<MonoBehaviour>().ToList().ForEach(b => Send(b, message, args));
 
-    // A trigger in a pair sends OnTriggerEnter and OnTriggerExit to both; two solid colliders, OnCollisionStay.
     static void Contacts()
     {
         var colliders = scene.SelectMany(g => g.components.OfType<Collider>()).ToList();
