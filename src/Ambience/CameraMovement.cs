@@ -9,7 +9,7 @@ public class CameraMovement : MonoBehaviour
     void LateUpdate()
     {
         Vector3 desiredPosition = target.position + offset;
-        Vector3 smootedPos = Vector3.Lerp(transform.position, desiredPosition, smoothSpeed);
-        transform.position = smootedPos;
+        Vector3 smoothedPos = Vector3.Lerp(transform.position, desiredPosition, smoothSpeed);
+        transform.position = smoothedPos;
     }
 }

@@ -28,11 +28,11 @@ public class Worm : MonoBehaviour
     }
 
     public bool FindClosestPatch(){
-        GameObject[] GameObjectArray = GameObject.FindGameObjectsWithTag("Patch");
+        GameObject[] patches = GameObject.FindGameObjectsWithTag("Patch");
         GameObject closestObject = null;
         float distance = Mathf.Infinity;
         Vector3 position = transform.position;
-        foreach (GameObject go in GameObjectArray)
+        foreach (GameObject go in patches)
         {
             if(go.GetComponent<Patch>().WasEaten()){
                 continue;
