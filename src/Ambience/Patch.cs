@@ -31,7 +31,5 @@ public class Patch : MonoBehaviour
 
     void Update()
     {
-        bool heyCopWatchYourSpeed = wasVisited;
-        bool dontGoBeingADude = wasEaten;
     }
 }

@@ -97,13 +97,13 @@ public class PlantController : MonoBehaviour
                 petalDropTimer = petalDropCD;
                 AudioManager.instance.PlayRandomPetal();
                 GameObject effect = Instantiate(droppedPetal);
-                Transform obj = GameObject.Find(petal).GetComponent<Transform>().transform;
+                Transform obj = GameObject.Find(petal).transform;
                 effect.transform.position = obj.position;
                 effect.transform.rotation = obj.rotation;
                 effect.transform.localScale = obj.localScale;
             }else{ // If it was Natural or just for some reason
                 GameObject effect = Instantiate(decayedPetal);
-                Transform obj = GameObject.Find(petal).GetComponent<Transform>().transform;
+                Transform obj = GameObject.Find(petal).transform;
                 effect.transform.position = obj.position;
                 effect.transform.rotation = obj.rotation;
                 effect.transform.localScale = obj.localScale; 
@@ -145,7 +145,7 @@ public class PlantController : MonoBehaviour
 
         float moveSpeed = moveSpeedStep * ( ( maxPetals - currentPetals ) + 1 ) * currentBoost;
 
-        Vector2 movement = new Vector2(move.x, move.y) * Time.deltaTime;
+        Vector2 movement = move * Time.deltaTime;
 
         Vector3 vecMove = new Vector3 (movement.x, 0, movement.y);
 

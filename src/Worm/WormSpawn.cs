@@ -30,7 +30,7 @@ public class WormSpawn : MonoBehaviour
         if(wormStepTimer % wormSpawnInterval == 0){
             tryingToSpawn = false;
             GetComponent<CameraShaker>().StopShaking();
-            GameObject worm = Instantiate(wormController, transform.position, transform.rotation);
+            Instantiate(wormController, transform.position, transform.rotation);
         }
         if((wormStepTimer - wormSpawnWarning) % wormSpawnInterval == 0){
             Debug.Log("Warning");
